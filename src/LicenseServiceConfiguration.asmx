@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="LicenseServiceConfiguration.asmx.cs" Class="LicenseServer.LicenseServiceConfiguration" %>

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="LicenseServiceReporting.asmx.cs" Class="LicenseServer.LicenseServiceReporting" %>
