@@ -16,6 +16,10 @@ namespace LicenseServer.Tests
     /// </summary>
     public class ServerFixture : IDisposable
     {
+        // The users of Web.config, for Stubs.BasicAuthenticationModule.
+        public const string Administrator = "administrator:administrator-password";
+        public const string Distributor = "distributor:distributor-password";
+
         private readonly string m_strRoot = Path.Combine(Path.GetTempPath(), "LicenseServer.Tests." + Guid.NewGuid().ToString("N"));
         private readonly Process m_process;
         private readonly int m_nPort = FreePort();
