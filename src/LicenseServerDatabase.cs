@@ -20,7 +20,7 @@ namespace LicenseServer
         }
 
         public LicenseServerDatabaseDataContext(string connection) :
-                base(connection, mappingSource)
+                base(new Stubs.SqlExpressConnection(connection), mappingSource)
         {
         }
 

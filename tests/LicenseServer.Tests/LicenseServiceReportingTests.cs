@@ -20,5 +20,22 @@ namespace LicenseServer.Tests
             Assert.Equal("Internal use only.", (string)count.Element(count.Name.Namespace + "Type"));
             Assert.Equal(0, (int)count.Element(count.Name.Namespace + "Count"));
         }
+
+        [Theory]
+        [InlineData("GetIssuedLicenseCounts")]
+        [InlineData("GetIssuedLicenseCountsForWeek")]
+        public void CountsLicensesPerType(string Method)
+        {
+            m_server.RegisterLicenseType(Method + " A", 30);
+            m_server.RegisterLicenseType(Method + " B", 30);
+            m_server.IssueLicense(Method + " A");
+            m_server.IssueLicense(Method + " A");
+            m_server.IssueLicense(Method + " B");
+
+            var counts = m_server.Call("LicenseServiceReporting", Method, ServerFixture.Administrator).Elements()
+                .ToDictionary(c => (string)c.Element(c.Name.Namespace + "Type"), c => (int)c.Element(c.Name.Namespace + "Count"));
+            Assert.Equal(2, counts[Method + " A"]);
+            Assert.Equal(1, counts[Method + " B"]);
+        }
     }
 }

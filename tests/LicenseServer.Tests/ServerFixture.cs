@@ -55,6 +55,41 @@ namespace LicenseServer.Tests
             }
         }
 
+        /// <summary>
+        /// Creates the database on the first call, as the administrator, and returns the answer of
+        /// that first CreateDatabase.
+        /// </summary>
+        public string FirstCreateDatabase()
+        {
+            if (m_strFirstCreateDatabase == null)
+                m_strFirstCreateDatabase = Call("LicenseServiceConfiguration", "CreateDatabase", Administrator).Value;
+            return m_strFirstCreateDatabase;
+        }
+        private string m_strFirstCreateDatabase;
+
+        public string Configure(string Method, params string[] Arguments)
+        {
+            FirstCreateDatabase();
+            return Call("LicenseServiceConfiguration", Method, Administrator, Arguments).Value;
+        }
+
+        public string RegisterLicenseType(string LicenseType, int ExpiryDays)
+        {
+            return Configure("RegisterLicenseType", "LicenseType", LicenseType, "Product", "Widget", "Type", "Node-locked",
+                "Options", "ALL", "Issuer", "Jalremex", "ExpiryDays", ExpiryDays.ToString());
+        }
+
+        /// <summary>
+        /// Issues a license as the distributor; returns its Status and its Data as text.
+        /// </summary>
+        public Tuple<bool, string> IssueLicense(string LicenseType)
+        {
+            XElement result = Call("LicenseService", "IssueLicense", Distributor, "LicenseType", LicenseType,
+                "CustomerName", "Acme", "CustomerCity", "Springfield", "CustomerCountry", "US", "CustomerZip", "12345", "Reseller", "Resell Inc");
+            return Tuple.Create((bool)result.Element(result.Name.Namespace + "Status"),
+                Encoding.UTF8.GetString(Convert.FromBase64String((string)result.Element(result.Name.Namespace + "Data"))));
+        }
+
         private static int FreePort()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
