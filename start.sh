@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Serves the web services: fastcgi-mono-server4 behind nginx, both in the foreground.
-# Usage: ./start.sh [WEBROOT] [PORT]   (defaults: src 8080)
+# Usage: ./start.sh [WEBROOT] [PORT]   (defaults: src 8080; FastCGI on $FCGIPORT, default PORT+1000)
 set -e
 WEBROOT=$(readlink -f "${1:-src}")
 PORT=${2:-8080}
