@@ -63,8 +63,8 @@ namespace LicenseServer.Tests
             Assert.Contains(Line("#Licenced to:", "Acme,Springfield,US,12345"), pak.Item2);
             Assert.Contains(Line("#Options:", "ALL"), pak.Item2);
             Assert.Matches(@"\r\n    #Value:             #SERIAL_NUMBER \d{4}-\d{4}-\d{6}\r\n", pak.Item2);
-            Assert.Contains("\r\n    #Value:             #DISTRIBUTOR Resell Inc\r\n", pak.Item2);
-            Assert.Contains("\r\n    #Value:             SEATS 5\r\n", pak.Item2);
+            Assert.Contains(Line("#Value:", "#DISTRIBUTOR Resell Inc"), pak.Item2);
+            Assert.Contains(Line("#Value:", "SEATS 5"), pak.Item2);
             Assert.Matches(@"\r\n    #Checksum:          [0-9A-F]{4}(-[0-9A-F]{4}){7}\r\n", pak.Item2);
 
             Assert.Equal(Tuple.Create(false, "No such license type."), m_server.IssueLicense("Unknown"));
