@@ -141,27 +141,27 @@ namespace LicenseServer
             {
                 List<string> astrLine = new List<string>();
 
-                String strLicenceString   = string.Format("    part of a {0} software license. Possession, use, duplication  ", m_il.LicenseType.Issuer);
-                String strLicenceString_1 = string.Format("    unlawful unless persuant to a valid software license from {0}.", m_il.LicenseType.Issuer);
-                String strInfo_11 = String.Format("    {0} Product Authorization Key (PAK)", m_il.LicenseType.Issuer);
-                String strInfo_14 = String.Format("    {0,-20}{1}", TOKEN_TYPE, m_il.LicenseType.Type);
-                String strInfo_2 = String.Format("    {0,-20}{1}", TOKEN_PRODUCT, m_il.LicenseType.Product);
-                String strInfo_3 = String.Format("    {0,-20}{1}", TOKEN_ISSUER, m_il.LicenseType.Issuer);
-                String strInfo_4 = String.Format("    {0,-20}{1}", TOKEN_CREATED, Created);
-                String strInfo_5 = String.Format("    {0,-20}{1}", TOKEN_TERMINATION, Termination);
-                String strInfo_6 = String.Format("    {0,-20}{1}", TOKEN_LICENCED_TO, LicencedTo);
-                String strInfo_7 = String.Format("    {0,-20}{1}", TOKEN_OPTIONS, m_il.LicenseType.Options);
-                String strInfo_9 = String.Format("    {0,-20}{1}", TOKEN_CHECKSUM, Checksum);
+                String strPartOfLicence = string.Format("    part of a {0} software license. Possession, use, duplication  ", m_il.LicenseType.Issuer);
+                String strUnlawfulUnlessLicenced = string.Format("    unlawful unless persuant to a valid software license from {0}.", m_il.LicenseType.Issuer);
+                String strHeading = String.Format("    {0} Product Authorization Key (PAK)", m_il.LicenseType.Issuer);
+                String strType = String.Format("    {0,-20}{1}", TOKEN_TYPE, m_il.LicenseType.Type);
+                String strProduct = String.Format("    {0,-20}{1}", TOKEN_PRODUCT, m_il.LicenseType.Product);
+                String strIssuer = String.Format("    {0,-20}{1}", TOKEN_ISSUER, m_il.LicenseType.Issuer);
+                String strCreated = String.Format("    {0,-20}{1}", TOKEN_CREATED, Created);
+                String strTermination = String.Format("    {0,-20}{1}", TOKEN_TERMINATION, Termination);
+                String strLicencedTo = String.Format("    {0,-20}{1}", TOKEN_LICENCED_TO, LicencedTo);
+                String strOptions = String.Format("    {0,-20}{1}", TOKEN_OPTIONS, m_il.LicenseType.Options);
+                String strChecksum = String.Format("    {0,-20}{1}", TOKEN_CHECKSUM, Checksum);
 
                 astrLine.Add("++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++");
                 astrLine.Add("                                                                        ");
-                astrLine.Add(strInfo_11);
+                astrLine.Add(strHeading);
                 astrLine.Add("                                                                        ");
                 astrLine.Add("                                                                        ");
                 astrLine.Add("    This document is non-transferable. It is supplied to the customer as");
-                astrLine.Add(strLicenceString);
+                astrLine.Add(strPartOfLicence);
                 astrLine.Add("    or dissemination of the contents of this document is improper and   ");
-                astrLine.Add(strLicenceString_1);
+                astrLine.Add(strUnlawfulUnlessLicenced);
                 astrLine.Add("                                                                        ");
                 astrLine.Add("    The Licencee shall maintain the contents of this document as        ");
                 astrLine.Add("    confidential, and shall not transfer, disclose or otherwise make it ");
@@ -173,19 +173,19 @@ namespace LicenseServer
                 astrLine.Add("++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++");
                 astrLine.Add("");
                 astrLine.Add("");
-                astrLine.Add(strInfo_14);
+                astrLine.Add(strType);
                 astrLine.Add("");
-                astrLine.Add(strInfo_2);
+                astrLine.Add(strProduct);
                 astrLine.Add("");
-                astrLine.Add(strInfo_3);
+                astrLine.Add(strIssuer);
                 astrLine.Add("");
-                astrLine.Add(strInfo_4);
+                astrLine.Add(strCreated);
                 astrLine.Add("");
-                astrLine.Add(strInfo_5);
+                astrLine.Add(strTermination);
                 astrLine.Add("");
-                astrLine.Add(strInfo_6);
+                astrLine.Add(strLicencedTo);
                 astrLine.Add("");
-                astrLine.Add(strInfo_7);
+                astrLine.Add(strOptions);
                 astrLine.Add("");
                 foreach (string strValue in Values)
                 {
@@ -193,7 +193,7 @@ namespace LicenseServer
                     astrLine.Add(strInfo);
                 }
                 if (Values.Any()) astrLine.Add("");
-                astrLine.Add(strInfo_9);
+                astrLine.Add(strChecksum);
                 astrLine.Add("");
                 astrLine.Add("++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++");
                 StringBuilder sb = new StringBuilder();
