@@ -21,7 +21,7 @@ namespace LicenseServer
         /// </summary>
         private bool InternalUser
         {
-            get { return (User.IsInRole("Jalremex License Server Administrators")); }
+            get { return User.IsInRole("Jalremex License Server Administrators"); }
         }
 
         private LicenseServerDatabaseDataContext GetDatabase()
@@ -29,8 +29,7 @@ namespace LicenseServer
             // Each call builds a new data context on the .mdf file under App_Data, found through
             // the server path.
             String path = Server.MapPath(@"App_Data/LicenseServerDatabase.mdf");
-            LicenseServerDatabaseDataContext db = new LicenseServerDatabaseDataContext(path);
-            return db;
+            return new LicenseServerDatabaseDataContext(path);
         }
 
         [WebMethod(
